@@ -70,6 +70,8 @@ namespace EvsaZa.Tests
             Assert.Equal("report.csv", File2.ChangeExtensionOfFilename("report", "csv"));
             Assert.Equal("report", File2.ChangeExtensionOfFilename("report.txt", null));
             Assert.Equal("report", File2.ChangeExtensionOfFilename("report.", ""));
+            Assert.Equal("", File2.ChangeExtensionOfFilename(".txt", null));
+            Assert.Equal("", File2.ChangeExtensionOfFilename("", null));
         }
 
         [Fact]

@@ -145,13 +145,14 @@ namespace EvsaZa.Common.Types
             if (string.IsNullOrEmpty(newExtension))
             {
                 // A name ending in a period has an empty extension and keeps its period above.
-                // Here "report." becomes "report".
-                if (returnValue.LastIndexOf('.') == returnValue.Length - 1)
+                // Here "report." becomes "report"; an empty remaining name has no period to drop.
+                if (returnValue.Length > 0 && returnValue.LastIndexOf('.') == returnValue.Length - 1)
                     returnValue = returnValue.Substring(0, returnValue.Length - 1);
             }
             else
             {
-                returnValue += "." + newExtension;
+                // A kept trailing period already separates the new extension: "report." gives "report.csv".
+                returnValue += (returnValue.EndsWith(".", StringComparison.Ordinal) ? "" : ".") + newExtension;
             }
             return returnValue;
         }

@@ -43,7 +43,7 @@ namespace EvsaZa.Util.BasicStructures {
 			}
 			// Exact type match keeps equality symmetric, so a subclass instance never equals a
 			// plain Couple.
-			if (obj.GetType() != typeof(Couple<T>)) {
+			if (obj.GetType() != GetType()) {
 				return false;
 			}
 			return Equals((Couple<T>)obj);
