@@ -145,8 +145,8 @@ namespace EvsaZa.Common.Types
             if (string.IsNullOrEmpty(newExtension))
             {
                 // A name ending in a period has an empty extension and keeps its period above.
-                // Here "report." becomes "report"; an empty remaining name has no period to drop.
-                if (returnValue.Length > 0 && returnValue.LastIndexOf('.') == returnValue.Length - 1)
+                // Here "report." becomes "report", and an empty remaining name stays empty.
+                if (returnValue.EndsWith(".", StringComparison.Ordinal))
                     returnValue = returnValue.Substring(0, returnValue.Length - 1);
             }
             else
