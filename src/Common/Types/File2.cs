@@ -306,7 +306,7 @@ namespace EvsaZa.Common.Types
             if (string.IsNullOrEmpty(src) || string.IsNullOrEmpty(dst))
                 return;
 
-            string[] fileOrFolder;
+            string[] filesAndFolders;
             // A trailing separator lets child names be appended by plain concatenation.
             if (dst[dst.Length - 1] != Path.DirectorySeparatorChar)
                 dst += Path.DirectorySeparatorChar;
@@ -314,8 +314,8 @@ namespace EvsaZa.Common.Types
             // copied exactly.
             if (!Directory.Exists(dst)) 
                 Directory.CreateDirectory(dst);
-            fileOrFolder = Directory.GetFileSystemEntries(src);
-            foreach (string folderOrFile in fileOrFolder)
+            filesAndFolders = Directory.GetFileSystemEntries(src);
+            foreach (string folderOrFile in filesAndFolders)
             {
                 string destination = dst + Path.GetFileName(folderOrFile);
                 if (Directory.Exists(folderOrFile))
