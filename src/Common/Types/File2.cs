@@ -142,17 +142,13 @@ namespace EvsaZa.Common.Types
                 int indexOfExtension = filename.LastIndexOf(oldExtension);
                 returnValue = filename.Substring(0, indexOfExtension - 1);
             }
-            if (string.IsNullOrEmpty(newExtension))
+            // A name ending in a period has an empty extension and keeps its period above.
+            // Here "report." becomes "report" (or "report.csv" below), and an empty remaining name stays empty.
+            if (returnValue.EndsWith(".", StringComparison.Ordinal))
+                returnValue = returnValue.Substring(0, returnValue.Length - 1);
+            if (!string.IsNullOrEmpty(newExtension))
             {
-                // A name ending in a period has an empty extension and keeps its period above.
-                // Here "report." becomes "report", and an empty remaining name stays empty.
-                if (returnValue.EndsWith(".", StringComparison.Ordinal))
-                    returnValue = returnValue.Substring(0, returnValue.Length - 1);
-            }
-            else
-            {
-                // A kept trailing period already separates the new extension: "report." gives "report.csv".
-                returnValue += (returnValue.EndsWith(".", StringComparison.Ordinal) ? "" : ".") + newExtension;
+                returnValue += "." + newExtension;
             }
             return returnValue;
         }
